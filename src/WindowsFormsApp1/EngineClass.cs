@@ -1,0 +1,58 @@
+using System;
+using System.Diagnostics;
+
+namespace WindowsFormsApp1
+{
+    /// <summary>
+    /// Runs the engine's self-update (-U) and is meant as a thread body. Does nothing when
+    /// _engineFile is null.
+    /// </summary>
+    public class EngineClass
+    {
+        public string _engineFile;
+        public void mythread()
+        {
+            if (_engineFile == null)
+            {
+                return;
+            }
+
+            Process prc = new Process();
+            prc.StartInfo.FileName = _engineFile;
+
+            string arg = "-U";
+
+            prc.StartInfo.Arguments = arg;
+            prc.StartInfo.CreateNoWindow = true;
+            prc.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
+            prc.StartInfo.UseShellExecute = false;
+            prc.StartInfo.Verb = "runas";
+            prc.StartInfo.RedirectStandardOutput = true;
+
+            bool bUpdated = false;
+            try
+            {
+                bUpdated = prc.Start();
+            }
+            catch (Exception ex)
+            {
+                Utility.LogMessage("Engine update exception: " + ex.Message);
+            }
+            // A throwing Start is logged and skips the wait. The success message is logged after
+            // exit whatever the exit code.
+            if (bUpdated)
+            {
+                prc.WaitForExit();
+                Utility.LogMessage("Engine update successful");
+            }
+
+        }
+
+        public void mythread1()
+        {
+            Console.WriteLine("2nd thread is Working..");
+        }
+
+
+    }
+}

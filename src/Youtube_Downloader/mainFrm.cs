@@ -319,7 +319,7 @@ namespace Youtube_Downloader {
 			try {
 				Process p = new Process();
 				p.StartInfo.FileName = ytDlpPath;
-				string args = "-o \"" + tempPath + "\\%(title)s.%(ext)s\"" + " --ffmpeg-location \"" + ffmpegPath + "\"";
+				string args = "-o \"" + Path.Combine(tempPath, "%(title)s.%(ext)s") + "\"" + " --ffmpeg-location \"" + ffmpegPath + "\"";
 				if (audio) {
 					string fileType = audioOpt.SelectedIndex == 0 ? "mp3" : "m4a";
 					// MP3 takes any best audio and lets the extractor convert it. M4A asks for an

@@ -79,42 +79,61 @@ namespace Youtube_Downloader.Tests {
 	}
 
 	/// <summary>
-	/// The window as Program.Main starts it, driven from the test. Every start runs on one UI
-	/// thread: Mono's WindowsFormsSynchronizationContext posts to the first thread that used it,
-	/// as in the program, which has one UI thread for its life.
+	/// The one UI thread of the test run: every form runs on it, one message loop after another,
+	/// as in a program, which has one UI thread for its life. Mono's
+	/// WindowsFormsSynchronizationContext posts to the first thread that used it.
 	/// </summary>
-	sealed class Window : IDisposable {
-		static readonly BlockingCollection<TaskCompletionSource<bool>> starts = new BlockingCollection<TaskCompletionSource<bool>>();
-		public readonly mainFrm Form;
-		readonly SynchronizationContext uiThread;
-		readonly TaskCompletionSource<bool> ended = new TaskCompletionSource<bool>();
+	static class UiThread {
+		static readonly BlockingCollection<Action> work = new BlockingCollection<Action>();
 
-		static Window() {
-			var ui = new Thread(() => {
-				foreach (var ended in starts.GetConsumingEnumerable()) {
-					try {
-						typeof(mainFrm).Assembly.EntryPoint.Invoke(null, null);
-						ended.SetResult(true);
-					} catch (Exception e) {
-						ended.SetException(e);
-					}
-				}
-			}) { IsBackground = true };
+		static UiThread() {
+			var ui = new Thread(() => { foreach (Action action in work.GetConsumingEnumerable()) action(); }) { IsBackground = true };
 			ui.SetApartmentState(ApartmentState.STA);
 			ui.Start();
 		}
 
+		/// <summary>Runs main (a message loop) on the UI thread; the task ends when it returns.</summary>
+		public static Task Run(Action main) {
+			var ended = new TaskCompletionSource<bool>();
+			work.Add(() => {
+				try {
+					main();
+					ended.SetResult(true);
+				} catch (Exception e) {
+					ended.SetException(e);
+				}
+			});
+			return ended.Task;
+		}
+
+		/// <summary>Waits for a message box, answers it and returns its text.</summary>
+		public static string Answer(DialogResult answer) {
+			Form box = Ground.Wait(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm" && f.Visible));
+			string text = (string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box);
+			box.Invoke(new Action(() => box.DialogResult = answer));
+			// The box's own message loop must end before the window closes, or it takes the quit.
+			Ground.Wait(() => Application.OpenForms.Cast<Form>().All(f => f != box && f.Enabled));
+			return text;
+		}
+	}
+
+	/// <summary>The window as Program.Main starts it, driven from the test.</summary>
+	sealed class Window : IDisposable {
+		public readonly mainFrm Form;
+		readonly SynchronizationContext uiThread;
+		readonly Task ended;
+
 		public Window() {
 			Assert.NotNull(Ground.Site);
 			Ground.ForgetSettings();
-			starts.Add(ended);
+			ended = UiThread.Run(() => typeof(mainFrm).Assembly.EntryPoint.Invoke(null, null));
 			Form = Ground.Wait(() => Application.OpenForms.OfType<mainFrm>().FirstOrDefault(f => f.IsHandleCreated));
 			uiThread = UI(() => SynchronizationContext.Current);
 		}
 
 		/// <summary>Whether Program.Main returned within the time.</summary>
 		bool Ended(int milliseconds = 20000) {
-			return ended.Task.Wait(milliseconds);
+			return ended.Wait(milliseconds);
 		}
 
 		public T Get<T>(string field) {
@@ -140,16 +159,6 @@ namespace Youtube_Downloader.Tests {
 			UI(() => Get<TextBox>("txtUrls").Text = string.Join("\r\n", urls));
 			Click(button);
 			Ground.Wait(() => UI(() => Get<Button>("videoButton").Enabled), 120);
-		}
-
-		/// <summary>Waits for a message box, answers it and returns its text.</summary>
-		public static string Answer(DialogResult answer) {
-			Form box = Ground.Wait(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm" && f.Visible));
-			string text = (string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box);
-			box.Invoke(new Action(() => box.DialogResult = answer));
-			// The box's own message loop must end before the window closes, or it takes the quit.
-			Ground.Wait(() => Application.OpenForms.Cast<Form>().All(f => f != box && f.Enabled));
-			return text;
 		}
 
 		public void Dispose() {

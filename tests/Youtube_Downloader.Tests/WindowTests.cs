@@ -170,7 +170,7 @@ namespace Youtube_Downloader.Tests {
 			string old = DateTime.Now.AddDays(-31).ToString("o");
 			SetConfig("LastUpdateCheckTime", old);
 			using (var w = new Window()) {
-				Assert.Contains("more than 30 days", Window.Answer(DialogResult.No));
+				Assert.Contains("more than 30 days", UiThread.Answer(DialogResult.No));
 			}
 			Assert.Equal(old, Config("LastUpdateCheckTime"));
 		}
@@ -197,7 +197,7 @@ namespace Youtube_Downloader.Tests {
 		public void About_shows_the_version_and_Exit_ends_the_program() {
 			using (var w = new Window()) {
 				w.Form.BeginInvoke(new Action(() => w.Get<ToolStripMenuItem>("aboutToolStripMenuItem").PerformClick()));
-				Assert.Equal("Version: " + typeof(mainFrm).Assembly.GetName().Version, Window.Answer(DialogResult.OK));
+				Assert.Equal("Version: " + typeof(mainFrm).Assembly.GetName().Version, UiThread.Answer(DialogResult.OK));
 				w.UI(() => w.Get<ToolStripMenuItem>("exitToolStripMenuItem").PerformClick());
 				Assert.True(w.Form.IsDisposed);
 			}
@@ -209,7 +209,7 @@ namespace Youtube_Downloader.Tests {
 			Directory.SetCurrentDirectory(empty);
 			try {
 				using (var w = new Window()) {
-					Assert.Contains("yt-dlp.exe not found", Window.Answer(DialogResult.OK));
+					Assert.Contains("yt-dlp.exe not found", UiThread.Answer(DialogResult.OK));
 					Ground.Wait(() => w.Form.IsDisposed);
 					Assert.Empty(w.Get<ComboBox>("videoOpt").Items);
 				}

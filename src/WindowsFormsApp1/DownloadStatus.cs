@@ -1,0 +1,12 @@
+namespace WindowsFormsApp1
+{
+    public enum DownloadStatus
+    {
+        DownloadStatusIdle,
+        DownloadStatusPreprocessing,
+        DownloadStatusDownloading,
+        DownloadStatusDownloadingPlayList,
+        DownloadStatusCompleted,
+        DownloadStatusCancelled
+    }
+}

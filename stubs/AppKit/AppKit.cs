@@ -52,7 +52,6 @@ namespace AppKit
 
 	public enum NSCellStateValue : long
 	{
-		Mixed = -1,
 		Off = 0,
 		On = 1
 	}

@@ -46,7 +46,7 @@ namespace Youtube_Downloader.Tests {
 
 		public static string Run(string program, string arguments) {
 			var p = Process.Start(new ProcessStartInfo(program, arguments) {
-				UseShellExecute = false, RedirectStandardOutput = true, WorkingDirectory = Work ?? "."
+				UseShellExecute = false, RedirectStandardOutput = true, WorkingDirectory = Work
 			});
 			string output = p.StandardOutput.ReadToEnd();
 			p.WaitForExit();

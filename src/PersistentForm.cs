@@ -80,15 +80,25 @@ public class PersistentForm : Form
 
         // Add the new key/value pair
 
-        configuration.AppSettings.Settings.Add("FormLocationX", Location.X.ToString());
+        // A minimized or maximized window keeps its normal bounds in RestoreBounds.
+        Rectangle bounds = WindowState == FormWindowState.Normal ? Bounds : RestoreBounds;
+        configuration.AppSettings.Settings.Add("FormLocationX", bounds.X.ToString());
         // The values are written with the current culture and read back with int.Parse.
-        configuration.AppSettings.Settings.Add("FormLocationY", Location.Y.ToString());
+        configuration.AppSettings.Settings.Add("FormLocationY", bounds.Y.ToString());
 
-        configuration.AppSettings.Settings.Add("FormWidth", Size.Width.ToString());
-        configuration.AppSettings.Settings.Add("FormHeight", Size.Height.ToString());
+        configuration.AppSettings.Settings.Add("FormWidth", bounds.Width.ToString());
+        configuration.AppSettings.Settings.Add("FormHeight", bounds.Height.ToString());
 
-        // Save the configuration changes to the configuration file
-        configuration.Save(ConfigurationSaveMode.Modified);
+        try
+        {
+            // Save the configuration changes to the configuration file
+            configuration.Save(ConfigurationSaveMode.Modified);
+        }
+        catch (Exception)
+        {
+            // A program folder the user can't write to keeps the last saved position and size.
+            return;
+        }
 
         // Refresh the AppSettings section to reflect the changes
         ConfigurationManager.RefreshSection("appSettings");

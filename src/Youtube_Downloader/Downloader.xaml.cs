@@ -79,10 +79,14 @@ namespace Youtube_Downloader
 
         private void client_DownloadFileCompleted(object sender, AsyncCompletedEventArgs e)
         {
-            // Runs on cancel or failure too; e.Error is not checked, so the completed view shows
-            // either way.
+            // Runs on cancel or failure too; then the downloading view stays, with the reason.
             this.Dispatcher.BeginInvoke(new Action(() =>
             {
+                if (e.Error != null || e.Cancelled)
+                {
+                    this.StatusLabel.Content = e.Cancelled ? "Download cancelled" : e.Error.Message;
+                    return;
+                }
                 this.FileNameLabel.Content = this.FileName;
                 this.DownloadingGrid.Visibility = Visibility.Collapsed;
                 this.CompletedGrid.Visibility = Visibility.Visible;

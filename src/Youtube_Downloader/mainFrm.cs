@@ -7,6 +7,7 @@ using System.Linq;
 using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Text.RegularExpressions;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using Microsoft.Win32;
 
@@ -24,6 +25,7 @@ namespace Youtube_Downloader {
 		private string windowsDirectory = Environment.GetFolderPath(Environment.SpecialFolder.Windows);
 		private string startEndTime = "";
 		private string outputText;
+		private readonly object outputLock = new object();
 
 		private int waitingItemCount;
 
@@ -306,10 +308,10 @@ namespace Youtube_Downloader {
 				height = "1440";
 				break;
 			case 4:
-				// "UHD: 4K" maps to a height cap of 2116. The filter is "height<=" and only mp4
+				// "UHD: 4K" maps to a height cap of 2160. The filter is "height<=" and only mp4
 				// with avc1 video is asked for, so the result can be lower than the chosen
 				// resolution.
-				height = "2116";
+				height = "2160";
 				break;
 			default:
 				height = "720";
@@ -343,16 +345,21 @@ namespace Youtube_Downloader {
 				p.StartInfo.RedirectStandardError = true;
 				p.StartInfo.CreateNoWindow = true;
 				p.EnableRaisingEvents = true;
-				// The handlers only append to outputText. The UI timer copies that text into
-				// txtOutput every 500 ms, so these worker threads never touch controls.
+				// The handlers only append to outputText, one at a time, since the two streams are
+				// read on different threads. The UI timer copies that text into txtOutput every
+				// 500 ms, so these worker threads never touch controls.
 				p.OutputDataReceived += (sender, e) => {
 					if (!string.IsNullOrEmpty(e.Data)) {
-						outputText += e.Data + Environment.NewLine;
+						lock (outputLock) {
+							outputText += e.Data + Environment.NewLine;
+						}
 					}
 				};
 				p.ErrorDataReceived += (sender, e) => {
 					if (!string.IsNullOrEmpty(e.Data)) {
-						outputText += e.Data + Environment.NewLine;
+						lock (outputLock) {
+							outputText += e.Data + Environment.NewLine;
+						}
 					}
 				};
 				// Exited runs on a worker thread, not the UI thread. UI work below therefore goes
@@ -403,7 +410,12 @@ namespace Youtube_Downloader {
 				p.BeginOutputReadLine();
 				p.BeginErrorReadLine();
 			} catch (Exception ex) {
-				txtOutput.Text += "Error running yt-dlp: " + ex.Message;
+				// The run ends here: the count and the timer are reset as after the last item,
+				// and the error goes into outputText, which the timer would otherwise write over.
+				waitingItemCount = 0;
+				timerOutput.Stop();
+				outputText += "Error running yt-dlp: " + ex.Message;
+				timerOutputProc(null, null);
 				endDownloading();
 			}
 		}
@@ -443,9 +455,11 @@ namespace Youtube_Downloader {
 					process.StartInfo = startInfo;
 					process.Start();
 
-					// Read and capture ffmpeg output and error
+					// Read and capture ffmpeg output and error; the error stream is read on its
+					// own task so that neither pipe fills up while the other is read.
+					Task<string> errorRead = process.StandardError.ReadToEndAsync();
 					string output = process.StandardOutput.ReadToEnd();
-					string error = process.StandardError.ReadToEnd();
+					string error = errorRead.Result;
 
 					process.WaitForExit();
 
@@ -573,11 +587,13 @@ namespace Youtube_Downloader {
 				Console.WriteLine(ex.Message);
 			} finally {
 				mainUICodeBlock(() => {
-					pasteButton.Enabled = !string.IsNullOrEmpty(clipboardText);
-					sectionButton.Enabled = videoButton.Enabled = audioButton.Enabled = txtUrls.Text.Length > 0;
-					clearButton.Enabled = txtUrls.Text.Length > 0 || txtOutput.Text.Length > 0;
-					// Cancel stays enabled only while items are still waiting.
-					cancelButton.Enabled = waitingItemCount > 0;
+					// While items are still waiting, only Cancel is enabled, as startDownloading
+					// left it. The download buttons need at least one line that is not empty.
+					bool downloading = waitingItemCount > 0;
+					pasteButton.Enabled = !downloading && !string.IsNullOrEmpty(clipboardText);
+					sectionButton.Enabled = videoButton.Enabled = audioButton.Enabled = !downloading && txtUrls.Text.Trim('\r', '\n').Length > 0;
+					clearButton.Enabled = !downloading && (txtUrls.Text.Length > 0 || txtOutput.Text.Length > 0);
+					cancelButton.Enabled = downloading;
 				});
 			}
 		}
@@ -624,7 +640,12 @@ namespace Youtube_Downloader {
 			// The round-trip "o" format lets DateTime.Parse read the value back exactly.
 			// RefreshSection makes the next AppSettings read see it.
 			configFile.AppSettings.Settings.Add("LastUpdateCheckTime", dateTime.ToString("o")); // ISO 8601 format
-			configFile.Save(System.Configuration.ConfigurationSaveMode.Modified);
+			try {
+				configFile.Save(System.Configuration.ConfigurationSaveMode.Modified);
+			} catch (Exception) {
+				// A program folder the user can't write to keeps no record of the check.
+				return;
+			}
 			System.Configuration.ConfigurationManager.RefreshSection("appSettings");
 		}
 

@@ -3,6 +3,7 @@ using System.Configuration;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Microsoft.Win32;
 using Xunit;
@@ -79,6 +80,23 @@ namespace Youtube_Downloader.Tests {
 			Assert.Contains("mjpeg", Ground.Run("ffprobe", $"-v error -show_entries stream=codec_name -of csv=p=0 \"{file}\""));
 		}
 
+		[Fact]
+		public void Cover_art_is_added_while_ffmpeg_fills_its_error_output() {
+			string noisy = Directory.CreateDirectory(Path.Combine(Ground.Home, "noisy")).FullName;
+			File.WriteAllText(Path.Combine(noisy, "ffmpeg.exe"), "#!/bin/sh\nhead -c 200000 /dev/zero >&2\nexec ffmpeg \"$@\"\n");
+			Ground.Run("sh", $"-c \"chmod +x '{noisy}/ffmpeg.exe'; ln -sf \\\"$(command -v yt-dlp)\\\" '{noisy}/yt-dlp.exe'\"");
+			Directory.SetCurrentDirectory(noisy);
+			try {
+				using (var w = new Window()) {
+					w.Download("audioButton", clip);
+					Assert.Contains("Completed!", w.Output);
+				}
+			} finally {
+				Directory.SetCurrentDirectory(Ground.Work);
+			}
+			Assert.Contains("mjpeg", Ground.Run("ffprobe", $"-v error -show_entries stream=codec_name -of csv=p=0 \"{Path.Combine(Ground.Downloads, "Test Clip (1).m4a")}\""));
+		}
+
 		void SetSection(Window w, string start, string end) {
 			w.Form.BeginInvoke(new Action(() => w.Get<Button>("sectionButton").PerformClick()));
 			Form dialog = Ground.Wait(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Text == "Input Time Range" && f.Visible));
@@ -140,6 +158,23 @@ namespace Youtube_Downloader.Tests {
 		}
 
 		[Fact]
+		public void Download_buttons_stay_off_without_a_URL_line_and_while_a_download_runs() {
+			using (var w = new Window()) {
+				w.UI(() => w.Get<TextBox>("txtUrls").Text = "\r\n\r\n");
+				Assert.False(w.UI(() => w.Get<Button>("videoButton").Enabled));
+				w.UI(() => w.Get<TextBox>("txtUrls").Text = clip);
+				// The user comes back to the window while yt-dlp runs.
+				Assert.Equal(new[] { false, false, true }, w.UI(() => {
+					w.Get<Button>("videoButton").PerformClick();
+					typeof(Form).GetMethod("OnActivated", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(w.Form, new object[] { EventArgs.Empty });
+					return new[] { w.Get<Button>("videoButton").Enabled, w.Get<Button>("clearButton").Enabled, w.Get<Button>("cancelButton").Enabled };
+				}));
+				Ground.Wait(() => w.UI(() => w.Get<Button>("videoButton").Enabled), 120);
+			}
+			Assert.Equal(new[] { "Test Clip (1).mp4" }, Downloaded());
+		}
+
+		[Fact]
 		public void Paste_is_enabled_by_clipboard_text_and_Clear_empties_both_boxes() {
 			using (var w = new Window()) {
 				w.UI(() => { Clipboard.Clear(); w.Get<TextBox>("txtUrls").Text = "x"; });
@@ -184,6 +219,22 @@ namespace Youtube_Downloader.Tests {
 				Assert.Equal(new Point(150, 120), w.UI(() => w.Form.Location));
 				Assert.Equal(new Size(600, 400), w.UI(() => w.Form.Size));
 			}
+		}
+
+		[Fact]
+		public void A_settings_file_that_cannot_be_written_keeps_the_window_working() {
+			SetConfig("LastUpdateCheckTime", null);
+			string file = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None).FilePath;
+			Ground.Run("chattr", $"+i \"{file}\"");
+			try {
+				using (var w = new Window()) {
+					w.UI(() => w.Get<ToolStripMenuItem>("checkUpdateToolStripMenuItem").PerformClick());
+					Assert.StartsWith("yt-dlp Update Check....", w.Output);
+				}
+			} finally {
+				Ground.Run("chattr", $"-i \"{file}\"");
+			}
+			Assert.Null(Config("LastUpdateCheckTime"));
 		}
 
 		[Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.ComponentModel;
 using System.Diagnostics;
 using System.Drawing;
@@ -10,9 +11,9 @@ using WindowsFormsApp1;
 namespace WindowsFormsApp1
 {
     /// <summary>
-    /// Lists one row per queued item and fills the rows from the engine's console output, read once
-    /// every 500 ms. _parentForm and _bgProcess must be set before the form loads, and the process
-    /// must redirect standard output for the ReadLine in the timer.
+    /// Lists one row per queued item and fills the rows from the engine's console output, which is
+    /// read as it comes and handled a line per timer tick. _parentForm and _bgProcess must be set
+    /// before the form loads, and the process must redirect standard output.
     /// </summary>
     public class DownloadProgressForm : System.Windows.Forms.Form
     {
@@ -22,6 +23,7 @@ namespace WindowsFormsApp1
         public Process _bgProcess;
         private Thread _waitThread;
         private System.Windows.Forms.Timer m_progressTimer = new System.Windows.Forms.Timer();
+        private ConcurrentQueue<string> _outputLines = new ConcurrentQueue<string>();
 
         /// <summary>
         /// Row that updates go to; -1 until an output title matches a row, and every row update is
@@ -80,8 +82,8 @@ namespace WindowsFormsApp1
             this.listViewDownloadList.Items.Add(item);
         }
         /// <summary>
-        /// Handles at most one output line per tick. The status checks come first so that the timer
-        /// stops before any further read.
+        /// Handles at most one output line per tick, and ticks again at once while more lines wait.
+        /// The status checks come first so that the timer stops before any further line.
         /// </summary>
         private void M_progressTimer_Tick(object sender, System.EventArgs e)
         {
@@ -98,13 +100,13 @@ namespace WindowsFormsApp1
                 this.Close();
                 return;
             }
-            // ReadLine waits until the engine writes a full line or closes its output; null means
-            // the stream has ended.
-            string lineOutput = _bgProcess.StandardOutput.ReadLine();
-            if (lineOutput == null)
+            // Lines are queued as the engine writes them, so the tick never waits for one.
+            string lineOutput;
+            if (!_outputLines.TryDequeue(out lineOutput))
             {
                 return;
             }
+            m_progressTimer.Interval = _outputLines.IsEmpty ? 500 : 1;
             if (lineOutput.Length == 0)
             {
                 return;
@@ -131,6 +133,7 @@ namespace WindowsFormsApp1
                     return;
                 }
                 string title = lineOutput.Substring(0, pos);
+                _idexVideoDownloading = -1;
                 for (int i = 0; i < this.listViewDownloadList.Items.Count; i++)
                 {
                     int foundPos = this.listViewDownloadList.Items[i].SubItems[0].Text.IndexOf(title);
@@ -140,8 +143,7 @@ namespace WindowsFormsApp1
                         break;
                     }
                 }
-                // Stops only if no row has ever matched; when this lookup fails, a row index set
-                // earlier stays in use.
+                // Stops if no row matches this playlist; its lines then update no row.
                 if (_idexVideoDownloading == -1)
                 {
                     return;
@@ -400,6 +402,8 @@ namespace WindowsFormsApp1
             // normally.
             if (_bgProcess != null)
             {
+                _bgProcess.OutputDataReceived += (s, a) => { if (a.Data != null) _outputLines.Enqueue(a.Data); };
+                _bgProcess.BeginOutputReadLine();
                 _waitThread = new Thread(new ParameterizedThreadStart(WaitDownloadProcess));
                 _waitThread.Start(_bgProcess);
             }
@@ -472,6 +476,7 @@ namespace WindowsFormsApp1
                     return;
                 }
             }
+            m_progressTimer.Stop();
 
             if (_bgProcess != null)
             {

@@ -42,9 +42,12 @@ namespace WindowsFormsApp1
             // exit whatever the exit code.
             if (bUpdated)
             {
+                // The output is read to its end so that the engine never blocks on a full pipe.
+                prc.StandardOutput.ReadToEnd();
                 prc.WaitForExit();
                 Utility.LogMessage("Engine update successful");
             }
+            prc.Dispose();
 
         }
 

@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using WindowsFormsApp1;
@@ -11,8 +12,7 @@ using Xunit;
 namespace Youtube_Downloader.Tests {
 	/// <summary>
 	/// DownloadProgressForm joined as the example joins it, with an engine that prints the lines the
-	/// test gives it and ends when the test closes its input. The form waits for a line on every
-	/// tick, so the engine prints a blank line, which the form skips, after 0.6 s without one.
+	/// test gives it and ends when the test closes its input.
 	/// </summary>
 	sealed class Dialog : IDisposable {
 		public DownloadProgressForm Form;
@@ -21,9 +21,7 @@ namespace Youtube_Downloader.Tests {
 		readonly Task ended;
 
 		public Dialog(params string[] urls) {
-			string script = Path.Combine(Ground.Work, "engine.sh");
-			File.WriteAllText(script, "while :; do if IFS= read -r -t 0.6 l; then echo \"$l\"; elif [ $? -gt 128 ]; then echo; else exit 0; fi; done\n");
-			Engine = Process.Start(new ProcessStartInfo("bash", script) { UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true });
+			Engine = Process.Start(new ProcessStartInfo("cat") { UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true });
 			ended = UiThread.Run(() => {
 				var form = new DownloadProgressForm();
 				form._parentForm = new Form1();
@@ -91,6 +89,17 @@ namespace Youtube_Downloader.Tests {
 				d.Say("[download] 100% of   10.00MiB in 00:00:08 at 1.20MiB/s");
 				Assert.Equal(new[] { "Other Clip [other-1]", "10.00MiB", "100%", "", "", "Completed" }, d.Row(1, r => r[5] == "Completed"));
 				Assert.Equal(new[] { Clip, "", "", "", "", "Queued" }, d.Row(0, r => true));
+			}
+		}
+
+		[Fact]
+		public void The_window_answers_while_the_engine_pauses_and_keeps_up_with_fast_output() {
+			using (var d = new Dialog(Clip)) {
+				Thread.Sleep(1000);
+				Assert.True(d.Form.BeginInvoke(new Action(() => { })).AsyncWaitHandle.WaitOne(2000));
+				d.Say("[generic] clip: Downloading webpage", "[download] Destination: /tmp/Clip.mp4");
+				d.Say(Enumerable.Range(1, 100).Select(i => $"[download] {i,4}.0% of   10.00MiB at    1.20MiB/s ETA 00:07").ToArray());
+				d.Row(0, r => r[2] == "100.0%");
 			}
 		}
 
@@ -164,10 +173,16 @@ namespace Youtube_Downloader.Tests {
 			new EngineClass { _engineFile = "/bin/true" }.mythread();
 			new EngineClass { _engineFile = Path.Combine(Ground.Home, "missing.exe") }.mythread();
 			new EngineClass().mythread();
+			// An update that prints more than a pipe holds.
+			string chatty = Path.Combine(Ground.Home, "chatty.sh");
+			File.WriteAllText(chatty, "#!/bin/sh\nhead -c 200000 /dev/zero\n");
+			Ground.Run("chmod", $"+x \"{chatty}\"");
+			Assert.True(Task.Run(() => new EngineClass { _engineFile = chatty }.mythread()).Wait(20000));
 			string[] lines = File.ReadAllLines(log);
-			Assert.Equal(2, lines.Length);
+			Assert.Equal(3, lines.Length);
 			Assert.EndsWith(" Engine update successful", lines[0]);
 			Assert.Contains(" Engine update exception: ", lines[1]);
+			Assert.EndsWith(" Engine update successful", lines[2]);
 
 			var output = new StringWriter();
 			TextWriter console = Console.Out;

@@ -54,7 +54,8 @@ namespace YouTubeDownloader
 
 		private void AddToList(Video video)
 		{
-			dataSource.Videos.Add(video);
+			// Download threads call this; the list is only changed on the main thread, which reads it.
+			InvokeOnMainThread(() => dataSource.Videos.Add(video));
 			ReloadTable ();
 		}
 
@@ -117,6 +118,7 @@ namespace YouTubeDownloader
 				SetText(listViewItem, 2, "Completed");
 			else
 				SetText(listViewItem, 2, "Failed");
+			proc.Dispose();
 		}
 
 		/// <summary>

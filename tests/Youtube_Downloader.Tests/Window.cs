@@ -58,6 +58,11 @@ namespace Youtube_Downloader.Tests {
 			return double.Parse(Run("ffprobe", $"-v error -show_entries format=duration -of csv=p=0 \"{file}\""), System.Globalization.CultureInfo.InvariantCulture);
 		}
 
+		/// <summary>The codec of each stream in a file, as ffprobe reads them.</summary>
+		public static string Codecs(string file) {
+			return Run("ffprobe", $"-v error -show_entries stream=codec_name -of csv=p=0 \"{file}\"");
+		}
+
 		/// <summary>
 		/// Mono's ConfigurationManager keeps the settings it read for the whole process, and its
 		/// RefreshSection does not drop them; a new start of the program reads them afresh.

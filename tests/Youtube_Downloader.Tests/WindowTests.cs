@@ -77,7 +77,7 @@ namespace Youtube_Downloader.Tests {
 			}
 			string file = Path.Combine(Ground.Downloads, "Test Clip (1)" + extension);
 			Assert.Equal(new[] { Path.GetFileName(file) }, Downloaded());
-			Assert.Contains("mjpeg", Ground.Run("ffprobe", $"-v error -show_entries stream=codec_name -of csv=p=0 \"{file}\""));
+			Assert.Contains("mjpeg", Ground.Codecs(file));
 		}
 
 		[Fact]
@@ -94,7 +94,7 @@ namespace Youtube_Downloader.Tests {
 			} finally {
 				Directory.SetCurrentDirectory(Ground.Work);
 			}
-			Assert.Contains("mjpeg", Ground.Run("ffprobe", $"-v error -show_entries stream=codec_name -of csv=p=0 \"{Path.Combine(Ground.Downloads, "Test Clip (1).m4a")}\""));
+			Assert.Contains("mjpeg", Ground.Codecs(Path.Combine(Ground.Downloads, "Test Clip (1).m4a")));
 		}
 
 		void SetSection(Window w, string start, string end) {

@@ -96,18 +96,18 @@ namespace Youtube_Downloader {
 					string filePath = "";
 					foreach (string file in files) {
 						string fileExtension = Path.GetExtension(file).ToLower();
-						bool dsfProud = false;
+						bool isMediaFile = false;
 						// The audio types get cover art from the .jpg of the same base name, which
 						// the --convert-thumbnails jpg argument produces next to the audio file.
-						if ((fileExtension == ".m4a" || fileExtension == ".mp3")) {
+						if (fileExtension == ".m4a" || fileExtension == ".mp3") {
 							string thumbName = Path.Combine(Path.GetDirectoryName(file), Path.GetFileNameWithoutExtension(file)) + ".jpg";
 							addAlbumArt(file, thumbName);
-							dsfProud = true;
+							isMediaFile = true;
 						} else if (fileExtension == ".mp4") {
-							dsfProud = true;
+							isMediaFile = true;
 						}
 
-						if (dsfProud) {
+						if (isMediaFile) {
 							File.SetCreationTime(file, now);
 							File.SetLastWriteTime(file, now);
 							File.SetLastAccessTime(file, now);
@@ -768,8 +768,7 @@ namespace Youtube_Downloader {
 					endTime = "";
 				}
 
-				string timeRange = startTime + "-" + endTime;
-				startEndTime = timeRange;
+				startEndTime = startTime + "-" + endTime;
 				// Both fields empty gives "-", whose length is 1. That counts as no section, so it
 				// is cleared.
 				if (startEndTime.Length > 1) {

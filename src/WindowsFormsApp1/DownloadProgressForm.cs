@@ -6,7 +6,6 @@ using System.Drawing;
 using System.IO;
 using System.Threading;
 using System.Windows.Forms;
-using WindowsFormsApp1;
 
 namespace WindowsFormsApp1
 {
@@ -29,7 +28,7 @@ namespace WindowsFormsApp1
         /// Row that updates go to; -1 until an output title matches a row, and every row update is
         /// skipped while it is -1.
         /// </summary>
-        int _idexVideoDownloading = -1;
+        int _indexVideoDownloading = -1;
 
         /// <summary>
         /// Static so that the static WaitDownloadProcess can set it; the worker thread writes it
@@ -125,30 +124,30 @@ namespace WindowsFormsApp1
             if (lineOutput.StartsWith("[youtube:playlist] "))
             {
                 _downloadStatus = DownloadStatus.DownloadStatusDownloadingPlayList;
-                string linePatern = "[youtube:playlist] ";
-                lineOutput = lineOutput.Substring(linePatern.Length);
+                string linePattern = "[youtube:playlist] ";
+                lineOutput = lineOutput.Substring(linePattern.Length);
                 int pos = lineOutput.IndexOf(": ");
                 if (-1 == pos)
                 {
                     return;
                 }
                 string title = lineOutput.Substring(0, pos);
-                _idexVideoDownloading = -1;
+                _indexVideoDownloading = -1;
                 for (int i = 0; i < this.listViewDownloadList.Items.Count; i++)
                 {
                     int foundPos = this.listViewDownloadList.Items[i].SubItems[0].Text.IndexOf(title);
                     if (foundPos != -1)
                     {
-                        _idexVideoDownloading = i;
+                        _indexVideoDownloading = i;
                         break;
                     }
                 }
                 // Stops if no row matches this playlist; its lines then update no row.
-                if (_idexVideoDownloading == -1)
+                if (_indexVideoDownloading == -1)
                 {
                     return;
                 }
-                listViewDownloadList.Items[_idexVideoDownloading].SubItems[5].Text = "Preprocessing";
+                listViewDownloadList.Items[_indexVideoDownloading].SubItems[5].Text = "Preprocessing";
             }
             else if (lineOutput.StartsWith("[download] Finished downloading playlist:"))
             {
@@ -158,20 +157,20 @@ namespace WindowsFormsApp1
             else if (lineOutput.StartsWith("[download] Destination: "))
             {
                 _downloadStatus = DownloadStatus.DownloadStatusDownloading;
-                string linePatern = "[download] Destination: ";
-                lineOutput = lineOutput.Substring(linePatern.Length);
-                if (-1 == _idexVideoDownloading)
+                string linePattern = "[download] Destination: ";
+                lineOutput = lineOutput.Substring(linePattern.Length);
+                if (-1 == _indexVideoDownloading)
                 {
                     return;
                 }
-                int finfPos = lineOutput.LastIndexOf("\\");
-                if (-1 == finfPos)
+                int slashPos = lineOutput.LastIndexOf("\\");
+                if (-1 == slashPos)
                 {
-                    finfPos = lineOutput.LastIndexOf("/");
+                    slashPos = lineOutput.LastIndexOf("/");
                 }
-                if (-1 != finfPos)
+                if (-1 != slashPos)
                 {
-                    lineOutput = lineOutput.Substring(finfPos + 1);
+                    lineOutput = lineOutput.Substring(slashPos + 1);
                 }
                 int dotPos = lineOutput.LastIndexOf(".");
                 // The test dotPos > 0 keeps a name that starts with a dot whole.
@@ -179,8 +178,8 @@ namespace WindowsFormsApp1
                 {
                     lineOutput = lineOutput.Substring(0, dotPos);
                 }
-                this.listViewDownloadList.Items[_idexVideoDownloading].SubItems[0].Text = lineOutput;
-                listViewDownloadList.Items[_idexVideoDownloading].SubItems[5].Text = "Downloading";
+                this.listViewDownloadList.Items[_indexVideoDownloading].SubItems[0].Text = lineOutput;
+                listViewDownloadList.Items[_indexVideoDownloading].SubItems[5].Text = "Downloading";
                 return;
             }
             else if ((_downloadStatus != DownloadStatus.DownloadStatusDownloadingPlayList) && lineOutput.EndsWith(" Downloading webpage"))
@@ -204,17 +203,17 @@ namespace WindowsFormsApp1
                     int foundPos = this.listViewDownloadList.Items[i].SubItems[0].Text.IndexOf(title);
                     if (foundPos != -1)
                     {
-                        _idexVideoDownloading = i;
+                        _indexVideoDownloading = i;
                         break;
                     }
                 }
                 // With no match, the first row is used, which needs at least one row in the list.
-                if (-1 == _idexVideoDownloading)
+                if (-1 == _indexVideoDownloading)
                 {
-                    _idexVideoDownloading = 0;
+                    _indexVideoDownloading = 0;
                 }
                 _downloadStatus = DownloadStatus.DownloadStatusPreprocessing;
-                listViewDownloadList.Items[_idexVideoDownloading].SubItems[5].Text = "Preprocessing";
+                listViewDownloadList.Items[_indexVideoDownloading].SubItems[5].Text = "Preprocessing";
                 return;
             }
 
@@ -252,14 +251,14 @@ namespace WindowsFormsApp1
             // shown.
             if (strPercentage.CompareTo("100%") == 0)
             {
-                if (-1 == _idexVideoDownloading)
+                if (-1 == _indexVideoDownloading)
                 {
                     return;
                 }
-                listViewDownloadList.Items[_idexVideoDownloading].SubItems[2].Text = strPercentage;
-                listViewDownloadList.Items[_idexVideoDownloading].SubItems[3].Text = "";
-                listViewDownloadList.Items[_idexVideoDownloading].SubItems[4].Text = "";
-                listViewDownloadList.Items[_idexVideoDownloading].SubItems[5].Text = "Completed";
+                listViewDownloadList.Items[_indexVideoDownloading].SubItems[2].Text = strPercentage;
+                listViewDownloadList.Items[_indexVideoDownloading].SubItems[3].Text = "";
+                listViewDownloadList.Items[_indexVideoDownloading].SubItems[4].Text = "";
+                listViewDownloadList.Items[_indexVideoDownloading].SubItems[5].Text = "Completed";
                 return;
             }
 
@@ -314,15 +313,15 @@ namespace WindowsFormsApp1
             strETA = strSize_speed_eta;
             strETA = strETA.TrimEnd();
 
-            if (-1 == _idexVideoDownloading)
+            if (-1 == _indexVideoDownloading)
             {
                 return;
             }
 
-            listViewDownloadList.Items[_idexVideoDownloading].SubItems[1].Text = strSize;
-            listViewDownloadList.Items[_idexVideoDownloading].SubItems[2].Text = strPercentage;
-            listViewDownloadList.Items[_idexVideoDownloading].SubItems[3].Text = strETA;
-            listViewDownloadList.Items[_idexVideoDownloading].SubItems[4].Text = strSpeed;
+            listViewDownloadList.Items[_indexVideoDownloading].SubItems[1].Text = strSize;
+            listViewDownloadList.Items[_indexVideoDownloading].SubItems[2].Text = strPercentage;
+            listViewDownloadList.Items[_indexVideoDownloading].SubItems[3].Text = strETA;
+            listViewDownloadList.Items[_indexVideoDownloading].SubItems[4].Text = strSpeed;
         }
 
         /// <summary>

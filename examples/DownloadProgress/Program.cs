@@ -24,8 +24,8 @@ namespace DownloadProgress
             }
             EngineClass engine = new EngineClass();
             engine._engineFile = Path.Combine(Application.StartupPath, "yt-dlp.exe");
-            new Thread(engine.mythread).Start();
-            new Thread(engine.mythread1).Start();
+            new Thread(engine.UpdateEngine).Start();
+            new Thread(engine.ReportWorking).Start();
 
             Process download = new Process();
             download.StartInfo.FileName = engine._engineFile;

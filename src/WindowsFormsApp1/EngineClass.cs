@@ -10,7 +10,7 @@ namespace WindowsFormsApp1
     public class EngineClass
     {
         public string _engineFile;
-        public void mythread()
+        public void UpdateEngine()
         {
             if (_engineFile == null)
             {
@@ -20,19 +20,17 @@ namespace WindowsFormsApp1
             Process prc = new Process();
             prc.StartInfo.FileName = _engineFile;
 
-            string arg = "-U";
-
-            prc.StartInfo.Arguments = arg;
+            prc.StartInfo.Arguments = "-U";
             prc.StartInfo.CreateNoWindow = true;
             prc.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
             prc.StartInfo.UseShellExecute = false;
             prc.StartInfo.Verb = "runas";
             prc.StartInfo.RedirectStandardOutput = true;
 
-            bool bUpdated = false;
+            bool started = false;
             try
             {
-                bUpdated = prc.Start();
+                started = prc.Start();
             }
             catch (Exception ex)
             {
@@ -40,7 +38,7 @@ namespace WindowsFormsApp1
             }
             // A throwing Start is logged and skips the wait. The success message is logged after
             // exit whatever the exit code.
-            if (bUpdated)
+            if (started)
             {
                 // The output is read to its end so that the engine never blocks on a full pipe.
                 prc.StandardOutput.ReadToEnd();
@@ -51,7 +49,7 @@ namespace WindowsFormsApp1
 
         }
 
-        public void mythread1()
+        public void ReportWorking()
         {
             Console.WriteLine("2nd thread is Working..");
         }

@@ -170,14 +170,14 @@ namespace Youtube_Downloader.Tests {
 		public void Engine_thread_bodies_update_the_engine_and_log_through_Utility() {
 			string log = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "log.txt");
 			File.Delete(log);
-			new EngineClass { _engineFile = "/bin/true" }.mythread();
-			new EngineClass { _engineFile = Path.Combine(Ground.Home, "missing.exe") }.mythread();
-			new EngineClass().mythread();
+			new EngineClass { _engineFile = "/bin/true" }.UpdateEngine();
+			new EngineClass { _engineFile = Path.Combine(Ground.Home, "missing.exe") }.UpdateEngine();
+			new EngineClass().UpdateEngine();
 			// An update that prints more than a pipe holds.
 			string chatty = Path.Combine(Ground.Home, "chatty.sh");
 			File.WriteAllText(chatty, "#!/bin/sh\nhead -c 200000 /dev/zero\n");
 			Ground.Run("chmod", $"+x \"{chatty}\"");
-			Assert.True(Task.Run(() => new EngineClass { _engineFile = chatty }.mythread()).Wait(20000));
+			Assert.True(Task.Run(() => new EngineClass { _engineFile = chatty }.UpdateEngine()).Wait(20000));
 			string[] lines = File.ReadAllLines(log);
 			Assert.Equal(3, lines.Length);
 			Assert.EndsWith(" Engine update successful", lines[0]);
@@ -188,7 +188,7 @@ namespace Youtube_Downloader.Tests {
 			TextWriter console = Console.Out;
 			Console.SetOut(output);
 			try {
-				new EngineClass().mythread1();
+				new EngineClass().ReportWorking();
 			} finally {
 				Console.SetOut(console);
 			}

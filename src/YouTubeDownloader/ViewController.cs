@@ -6,7 +6,6 @@ using System.IO;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Reflection;
-using Device = System.Tuple<string, string>;
 using System.Net;
 
 namespace YouTubeDownloader
@@ -70,14 +69,14 @@ namespace YouTubeDownloader
 		{
 			Dictionary<string,string> structure = (Dictionary<string,string>)data;
 			string url = structure ["url"];
-			string Subtitles = structure ["subtitles"];
+			string subtitles = structure ["subtitles"];
 			string mp3 = structure ["mp3"];
 
-			Video listViewItem = new Video(url, "", "Downloading");
-			AddToList (listViewItem);
+			Video video = new Video(url, "", "Downloading");
+			AddToList (video);
 
 			string arguments = "";
-			if (Subtitles == "True") {
+			if (subtitles == "True") {
 				arguments = "--write-sub --all-subs ";
 			}
 			if (mp3 == "True") {
@@ -103,8 +102,8 @@ namespace YouTubeDownloader
 			proc.StartInfo.CreateNoWindow = true;
 			// Data is null when the stream closes, so the last Progress may be null; the table
 			// view maps that to an empty string.
-			proc.OutputDataReceived += (sendingProcess, outLine) => SetText(listViewItem, 1, outLine.Data);
-			proc.ErrorDataReceived += (sendingProcess, outLine) => SetText(listViewItem, 1, outLine.Data);
+			proc.OutputDataReceived += (sendingProcess, outLine) => SetText(video, 1, outLine.Data);
+			proc.ErrorDataReceived += (sendingProcess, outLine) => SetText(video, 1, outLine.Data);
 
 			proc.Start();
 			proc.BeginOutputReadLine();
@@ -115,9 +114,9 @@ namespace YouTubeDownloader
 
 			// Only exit code zero counts as success; any other code marks the job as Failed.
 			if (proc.ExitCode == 0)
-				SetText(listViewItem, 2, "Completed");
+				SetText(video, 2, "Completed");
 			else
-				SetText(listViewItem, 2, "Failed");
+				SetText(video, 2, "Failed");
 			proc.Dispose();
 		}
 

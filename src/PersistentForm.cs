@@ -32,8 +32,6 @@ public class PersistentForm : Form
 
             // A non-numeric saved value throws here and aborts the load.
             int formLocationX = int.Parse(appSettings["FormLocationX"]);
-            // Only the top-left corner is tested against the screens, so a window may still extend
-            // off screen.
             int formLocationY = int.Parse(appSettings["FormLocationY"]);
 
 
@@ -41,6 +39,8 @@ public class PersistentForm : Form
             Point desiredLocation = new Point(formLocationX, formLocationY);
 
             // Comprobar si la posición deseada está dentro de los límites de la pantalla
+            // Only the top-left corner is tested against the screens, so a window may still extend
+            // off screen.
             bool isOnScreen = Screen.AllScreens.Any(screen => screen.WorkingArea.Contains(desiredLocation));
 
             // Si la posición deseada está dentro de la pantalla, establecer la ubicación
@@ -70,9 +70,9 @@ public class PersistentForm : Form
         Configuration configuration = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
 
         // Check if the key already exists, remove it if it does
-        configuration.AppSettings.Settings.Remove("FormLocationX");
         // Remove before Add, since Add on an existing key appends to its value instead of
         // replacing it.
+        configuration.AppSettings.Settings.Remove("FormLocationX");
         configuration.AppSettings.Settings.Remove("FormLocationY");
 
         configuration.AppSettings.Settings.Remove("FormWidth");
@@ -82,8 +82,8 @@ public class PersistentForm : Form
 
         // A minimized or maximized window keeps its normal bounds in RestoreBounds.
         Rectangle bounds = WindowState == FormWindowState.Normal ? Bounds : RestoreBounds;
-        configuration.AppSettings.Settings.Add("FormLocationX", bounds.X.ToString());
         // The values are written with the current culture and read back with int.Parse.
+        configuration.AppSettings.Settings.Add("FormLocationX", bounds.X.ToString());
         configuration.AppSettings.Settings.Add("FormLocationY", bounds.Y.ToString());
 
         configuration.AppSettings.Settings.Add("FormWidth", bounds.Width.ToString());

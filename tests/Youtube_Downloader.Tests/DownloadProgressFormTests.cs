@@ -33,7 +33,9 @@ namespace Youtube_Downloader.Tests {
 				Form = form;
 				Application.Run(form);
 			});
-			Ground.Wait(() => Form != null && Form.IsHandleCreated);
+			// As with the window, Mono can run a call from this thread before Load; Load starts the
+			// waiter thread last.
+			Ground.Wait(() => Form != null && Form.IsHandleCreated && Get<Thread>("_waitThread") != null);
 		}
 
 		public void Say(params string[] lines) {

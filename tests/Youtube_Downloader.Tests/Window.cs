@@ -133,6 +133,9 @@ namespace Youtube_Downloader.Tests {
 			Ground.ForgetSettings();
 			ended = UiThread.Run(() => typeof(mainFrm).Assembly.EntryPoint.Invoke(null, null));
 			Form = Ground.Wait(() => Application.OpenForms.OfType<mainFrm>().FirstOrDefault(f => f.IsHandleCreated));
+			// Mono can run a call from this thread before the form's Load has begun. Once Load has
+			// set the temp folder, it lets such calls in only at its message box or its last step.
+			Ground.Wait(() => Get<string>("tempPath") != null);
 			uiThread = UI(() => SynchronizationContext.Current);
 		}
 
